@@ -578,7 +578,7 @@ namespace MetroidRando
         /// </summary>
         private void ShuffleList<T>(List<T> list)
         {
-            for (int i = 0; i < list.Count - 2; i++)
+            for (int i = 0; i < list.Count - 1; i++)
             {
                 int j = Rand.Next(i, list.Count);
                 var temp = list[i];

@@ -1,0 +1,11 @@
+namespace MetroidRando
+{
+    enum GameArea
+    {
+        Brinstar,
+        Norfair,
+        Kraid,
+        Ridley,
+        Tourian
+    }
+}

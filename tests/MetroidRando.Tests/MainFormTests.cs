@@ -1,0 +1,40 @@
+using System.IO;
+using Xunit;
+
+namespace MetroidRando.Tests
+{
+    public class MainFormTests
+    {
+        [Fact]
+        public void Randomize_WritesTheRomAndLogBesideTheOriginal_SameSeedSameBytes()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            string romPath = Path.Combine(dir, "game.nes");
+            File.WriteAllBytes(romPath, SyntheticRom.Build());
+
+            byte[] first = null;
+            for (int run = 0; run < 2; run++)
+            {
+                using (var form = new frmMain())
+                {
+                    form.Show();
+                    form.txtRom.Text = romPath;
+                    form.txtSeed.Text = "12345";
+                    form.cboRules.SelectedItem = ItemPlacementRules.Advanced;
+                    form.chkRandomizeMorph.Checked = true;
+                    form.chkFasterScrolling.Checked = true;
+                    form.chkNewRng.Checked = true;
+                    form.chkWriteLog.Checked = true;
+                    form.btnRandomize.PerformClick();
+                }
+                byte[] written = File.ReadAllBytes(Path.Combine(dir, "game 12345.nes"));
+                Assert.NotEqual(SyntheticRom.Build(), written);
+                Assert.Equal(first ?? written, written);
+                first = written;
+            }
+            Assert.Contains("Item randomization succeeded!", File.ReadAllText(Path.Combine(dir, "game 12345.txt")));
+            Directory.Delete(dir, true);
+        }
+    }
+}
