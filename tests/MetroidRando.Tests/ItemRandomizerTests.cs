@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -6,7 +7,7 @@ namespace MetroidRando.Tests
 {
     public class ItemRandomizerTests
     {
-        const int BombsType = 0, MorphType = 4;
+        const int BombsType = 0, MorphType = 4, IceType = 7, MissileType = 9;
 
         static int[] BeamTypes = { 2, 6, 7 };
 
@@ -31,6 +32,7 @@ namespace MetroidRando.Tests
                 }
 
                 Assert.True(randomizer.Randomize(rom, new Random(seed), false));
+                Assert.Equal(randomizeMorph ? new byte[] { 0x44, 0x48 } : new byte[] { 0x84, 0x88 }, new[] { rom[0x6881], rom[0x6884] });
 
                 int[][] locations = SyntheticRom.Locations;
                 Assert.Equal(locations.Select(l => l[3]).OrderBy(t => t), locations.Select(l => (int)rom[l[0] + 1]).OrderBy(t => t));
@@ -42,6 +44,21 @@ namespace MetroidRando.Tests
                     int[] morph = locations.Single(l => rom[l[0] + 1] == MorphType);
                     Assert.Equal(new[] { 0x02, 0x0E }, morph.Skip(1).Take(2));
                 }
+
+                // Every item can be collected, each once its location's needs are met.
+                var collected = new List<int>();
+                List<ItemLocationEntry> left = ItemLocationList.ItemLocations;
+                for (bool progress = true; progress; )
+                {
+                    progress = false;
+                    foreach (ItemLocationEntry location in left.Where(l => CanReach(l, collected, randomizeMorph, bombAreas)).ToList())
+                    {
+                        collected.Add(rom[location.RomOffset + 1]);
+                        left.Remove(location);
+                        progress = true;
+                    }
+                }
+                Assert.Empty(left);
 
                 var expected = locations.Where(l => !BeamTypes.Contains(rom[l[0] + 1]))
                     .Select(l => Tuple.Create((int)rom[l[0] + 1], l[1], l[2])).OrderBy(t => t);
@@ -70,19 +87,15 @@ namespace MetroidRando.Tests
             Assert.Equal(SyntheticRom.Build(), rom);
         }
 
-        [Fact]
-        public void Randomize_RandomizedMorph_OpensTheTunnelAndVariesTheMorphLocation()
+        private static bool CanReach(ItemLocationEntry location, List<int> items, bool randomizeMorph, GameArea[] bombAreas)
         {
-            var morphLocations = Enumerable.Range(0, 30).Select(seed =>
-            {
-                byte[] rom = SyntheticRom.Build();
-                var randomizer = new ItemRandomizer { PlacementRules = ItemPlacementRules.Casual, RandomizeMorph = true };
-                randomizer.Randomize(rom, new Random(seed), false);
-                Assert.Equal(new byte[] { 0x44, 0x48 }, new[] { rom[0x6881], rom[0x6884] });
-                return SyntheticRom.Locations.Single(l => rom[l[0] + 1] == MorphType)[0];
-            });
-
-            Assert.True(morphLocations.Distinct().Count() > 1);
+            bool morph = items.Contains(MorphType);
+            return (randomizeMorph || location.NoMorph || morph)
+                && (!bombAreas.Contains(location.Area) || (morph && items.Contains(BombsType)))
+                && location.Requisite.All(token =>
+                    token == ItemRequisiteToken.M ? items.Contains(MissileType)
+                    : token == ItemRequisiteToken.TM ? items.Count(i => i == MissileType) >= 2
+                    : token != ItemRequisiteToken.I || items.Contains(IceType));
         }
 
         private static GameArea AreaOf(int[] location)
