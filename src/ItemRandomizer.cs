@@ -135,6 +135,10 @@ namespace MetroidRando
             if (PlacementRules == ItemPlacementRules.NormalGame)
             {
                 // normal game
+                if (logged)
+                {
+                    RandoLog.DecreaseIndent();
+                }
                 return true;
             }
 

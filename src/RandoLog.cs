@@ -31,6 +31,7 @@ namespace MetroidRando
             // obtain lock
             InUse = true;
             Indent = 0;
+            SetIndentString();
             logText = new StringBuilder();
             return true;
         }

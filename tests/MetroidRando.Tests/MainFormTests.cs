@@ -36,5 +36,31 @@ namespace MetroidRando.Tests
             Assert.Contains("Item randomization succeeded!", File.ReadAllText(Path.Combine(dir, "game 12345.txt")));
             Directory.Delete(dir, true);
         }
+
+        [Fact]
+        public void Randomize_NormalGameLog_StartsUnindentedAndLeavesNoIndent()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            string romPath = Path.Combine(dir, "game.nes");
+            File.WriteAllBytes(romPath, SyntheticRom.Build());
+            // A previous holder released the log while still indented.
+            RandoLog.TryObtainLog();
+            RandoLog.IncreaseIndent();
+            RandoLog.ReleaseLog();
+
+            using (var form = new frmMain())
+            {
+                form.Show();
+                form.txtRom.Text = romPath;
+                form.txtSeed.Text = "7";
+                form.cboRules.SelectedItem = ItemPlacementRules.NormalGame;
+                form.chkWriteLog.Checked = true;
+                form.btnRandomize.PerformClick();
+            }
+            Assert.Equal("Item randomization rule: NormalGame" + System.Environment.NewLine, File.ReadAllText(Path.Combine(dir, "game 7.txt")));
+            Assert.Equal(0, RandoLog.Indent);
+            Directory.Delete(dir, true);
+        }
     }
 }
