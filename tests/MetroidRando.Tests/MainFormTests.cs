@@ -8,10 +8,8 @@ namespace MetroidRando.Tests
         [Fact]
         public void Randomize_WritesTheRomAndLogBesideTheOriginal_SameSeedSameBytes()
         {
-            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
-            string romPath = Path.Combine(dir, "game.nes");
-            File.WriteAllBytes(romPath, SyntheticRom.Build());
+            string romPath = WriteRom();
+            string dir = Path.GetDirectoryName(romPath);
 
             byte[] first = null;
             for (int run = 0; run < 2; run++)
@@ -40,10 +38,8 @@ namespace MetroidRando.Tests
         [Fact]
         public void Randomize_NormalGameLog_StartsUnindentedAndLeavesNoIndent()
         {
-            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
-            string romPath = Path.Combine(dir, "game.nes");
-            File.WriteAllBytes(romPath, SyntheticRom.Build());
+            string romPath = WriteRom();
+            string dir = Path.GetDirectoryName(romPath);
             // A previous holder released the log while still indented.
             RandoLog.TryObtainLog();
             RandoLog.IncreaseIndent();
@@ -61,6 +57,18 @@ namespace MetroidRando.Tests
             Assert.Equal("Item randomization rule: NormalGame" + System.Environment.NewLine, File.ReadAllText(Path.Combine(dir, "game 7.txt")));
             Assert.Equal(0, RandoLog.Indent);
             Directory.Delete(dir, true);
+        }
+
+        /// <summary>
+        /// Writes the synthetic ROM as "game.nes" in a new temporary folder.
+        /// </summary>
+        private static string WriteRom()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            string romPath = Path.Combine(dir, "game.nes");
+            File.WriteAllBytes(romPath, SyntheticRom.Build());
+            return romPath;
         }
     }
 }
