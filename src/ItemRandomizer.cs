@@ -572,9 +572,9 @@ namespace MetroidRando
             return matches;
         }
 
-        private bool IsItemPlaced(ItemTypes ItemTypes)
+        private bool IsItemPlaced(ItemTypes itemType)
         {
-            return PlacedItemTypes.Contains(ItemTypes);
+            return PlacedItemTypes.Contains(itemType);
         }
 
         /// <summary>
