@@ -66,7 +66,7 @@ namespace MetroidRando
         }
         
         /// <summary>
-        /// The entry format is "offset @ mapByte , rightshifter", all in hex, for example "1A2B @
+        /// The entry format is "offset @ mapX , mapY", all in hex, for example "1A2B @
         /// 05, 3". Whitespace is allowed between the parts.
         /// </summary>
         private void ParseEntryLine(string line)
@@ -79,17 +79,17 @@ namespace MetroidRando
 
             RequireSymbol(ref line, '@');
             
-            int mapByte = ParseHexNumber(ref line);
+            int mapX = ParseHexNumber(ref line);
 
             RequireSymbol(ref line, ',');
 
-            int rightshifter = ParseHexNumber(ref line);
+            int mapY = ParseHexNumber(ref line);
             
             if (line.Trim().Length > 0)
             {
                 throw new RomConfigParseException("Unexpected text.");
             }
-            currentGroup.Add(new PowerupLocation(byteOffset, mapByte, rightshifter));
+            currentGroup.Add(new PowerupLocation(byteOffset, mapX, mapY));
         }
 
         private void RequireSymbol(ref string line, char c)
